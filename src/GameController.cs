@@ -430,6 +430,11 @@ public class GameController : MonoBehaviour
 			RessurectCatAtLevel(i, BaseProfile.instance.GetCatAtGame(i + 1));
 		}
 
+		for (var i = 0; i < CatSprites.Length; i++)
+		{
+			RessurectCrateAtLevel(i, BaseProfile.instance.GetCrateAtGame(i + 1));
+		}
+
 		var lastCrateGeneratedTimestamp = BaseProfile.instance.lastCrateGeneratedTimestamp;
 		var currentTime = GetCurrentTime();
 		if (lastCrateGeneratedTimestamp > 0)
@@ -455,11 +460,6 @@ public class GameController : MonoBehaviour
 			// The countdown resumes where the offline period left off. 25 s at an 8 s period
 			// leaves 8 - 25 % 8 = 7 s until the next crate.
 			_crateAppearTime = _crateTimeFull - (currentTime - lastCrateGeneratedTimestamp) % (int)_crateTimeFull;
-		}
-
-		for (var i = 0; i < CatSprites.Length; i++)
-		{
-			RessurectCrateAtLevel(i, BaseProfile.instance.GetCrateAtGame(i + 1));
 		}
 	}
 

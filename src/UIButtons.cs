@@ -1,0 +1,10 @@
+public enum UIButtons
+{
+	Magneto,
+	Wiki,
+	Upgrades,
+	CatShop,
+	CrystalShop,
+	Settings,
+	Progress
+}

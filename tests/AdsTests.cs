@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Dordevel;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class AdsTests
+{
+	static readonly string Tokens = Path.Combine(AppContext.BaseDirectory, "Resources", "DordevelTokens.txt");
+
+	// The ads scene started with these queue tokens in place of the file's empty ones.
+	static DordevelPlugin Start(string interstitial, string rewarded)
+	{
+		var original = File.ReadAllText(Tokens);
+		try
+		{
+			File.WriteAllText(Tokens, original.Replace("Queue_interstitial=", "Queue_interstitial=" + interstitial).Replace("Queue_rewarded=", "Queue_rewarded=" + rewarded));
+			TestHost.Start(Scenes.Ads);
+		}
+		finally
+		{
+			File.WriteAllText(Tokens, original);
+		}
+		Engine.Run(0.2f);
+		return DordevelLocator.getPlugin();
+	}
+
+	static string Log(Action action)
+	{
+		var console = Console.Out;
+		var log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return log.ToString();
+	}
+
+	static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
+
+	[Fact]
+	public void PanelsShowTheDefaultQueuesAndTheirAds()
+	{
+		TestHost.Start(Scenes.Ads);
+		var log = Log(() => TestHost.Run("wait 2", "click Admob NS", "click UnityAds REW", "click Vungle REW", "wait 1"));
+		Assert.Contains("AdMob: interstitial shown", log);
+		Assert.Single(log.Split('\n'), line => line.StartsWith("reward callback: True"));
+		Assert.Equal("NS  Enabled: True, Ready: True", Text("Admob Interstitial"));
+		Assert.Equal("REW Enabled: True, Ready: True", Text("UnityAds Rewarded"));
+		Assert.Equal("NS  Enabled: True, Ready: True", Text("DordevelAds Interstitial"));
+		Assert.Equal("REW Enabled: False, Ready: False", Text("Vungle Rewarded"));
+	}
+
+	[Fact]
+	public void ShowInterstitialSkipsDisabledAndUnreadyNetworksAndAClosedOneReloads()
+	{
+		// Tapjoy has no interstitial (disabled), IronSource is never ready.
+		var plugin = Start("5, 9, 3, 1", "");
+		Assert.Contains("Show interstitial: Vungle", Log(plugin.ShowInterstitial));
+		Assert.Contains("Show interstitial: DordevelAds", Log(plugin.ShowInterstitial));
+		Assert.Contains("No interstitial ready", Log(plugin.ShowInterstitial));
+		Engine.Step();
+		Assert.Contains("Show interstitial: Vungle", Log(plugin.ShowInterstitial));
+		Assert.Contains("Show interstitial: DordevelAds", Log(plugin.ShowInterstitial));
+	}
+
+	[Fact]
+	public void RewardsReachTheCallbackFromWrappersAndAppLovinEvents()
+	{
+		var plugin = Start("", "3, 7");
+		var rewards = new List<bool>();
+		plugin.ShowRewardedVideoAd(AdNetwork.Vungle, rewards.Add);
+		plugin.ShowRewardedVideoAd(AdNetwork.Applovin, rewards.Add);
+		// Unity Ads, on by default, is out of the queues now.
+		plugin.ShowRewardedVideoAd(AdNetwork.UnityAds, rewards.Add);
+		Assert.Equal(new[] { true, true }, rewards);
+		Assert.False(NetworksFactory.GetWrapperFor(AdNetwork.UnityAds).GetRewarded().IsRewardedEnabled());
+	}
+}
