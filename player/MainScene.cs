@@ -59,7 +59,7 @@ public static class MainScene
 		var canvas = Builder.Add<Canvas>("Canvas").transform;
 		gc.BackGround = Builder.Image("Background", canvas, new Vector3(540, 960, 0), gc.Backgrounds[0]).gameObject;
 		// The first MoveToLevel takes its sprite from BackgroundNew.
-		gc.BackGroundNew = Hidden(Builder.Image("BackgroundNew", canvas, new Vector3(540, 960, 0), gc.Backgrounds[0]).gameObject);
+		gc.BackGroundNew = Builder.Hidden(Builder.Image("BackgroundNew", canvas, new Vector3(540, 960, 0), gc.Backgrounds[0]).gameObject);
 		var area = Builder.Go("GameAreaBounds", canvas, new Vector3(540, 860, 0)).AddComponent<RectTransform>();
 		area.sizeDelta = new Vector2(1000, 1200);
 		gc.GameAreaBounds = area;
@@ -74,7 +74,7 @@ public static class MainScene
 
 		gc.crateUI = Builder.Image("CrateUI", canvas, new Vector3(540, 1600, 0), Builder.Sprite("crate")).gameObject;
 		gc.FilledCrate = Builder.Image("FilledCrate", gc.crateUI.transform, new Vector3(540, 1600, 0));
-		gc.full = Hidden(Builder.Text("full", gc.crateUI.transform, new Vector3(540, 1540, 0), "FULL").gameObject);
+		gc.full = Builder.Hidden(Builder.Text("full", gc.crateUI.transform, new Vector3(540, 1540, 0), "FULL").gameObject);
 
 		var progress = Builder.Button("ProgressButton", canvas, new Vector3(900, 1600, 0), gc.ProgressTap);
 		gc.ProgressButton = progress.gameObject;
@@ -85,7 +85,7 @@ public static class MainScene
 		gc.ProgressImage.fillAmount = gc.ProgressAnim.fillAmount = 0f;
 
 		// Planet popup: child 0 panel, its child 1 the bar, whose child 1 is the fill.
-		gc.PlanetPopup = Hidden(Builder.Image("PlanetPopup", canvas, new Vector3(540, 960, 0)).gameObject);
+		gc.PlanetPopup = Builder.Hidden(Builder.Image("PlanetPopup", canvas, new Vector3(540, 960, 0)).gameObject);
 		var planet = Builder.Image("PlanetPanel", gc.PlanetPopup.transform, new Vector3(540, 960, 0)).transform;
 		Builder.Image("Planet", planet, new Vector3(540, 1100, 0), Builder.Sprite("planet"));
 		var bar = Builder.Image("PlanetBar", planet, new Vector3(540, 800, 0)).transform;
@@ -94,19 +94,19 @@ public static class MainScene
 		Builder.Button("ProgressClose", planet, new Vector3(980, 1300, 0), gc.ProgressClose);
 
 		// Unlock popup: child 0 panel with 1 the creature image and 3 its name.
-		gc.NewCatPopup = Hidden(Builder.Image("NewCatPopup", canvas, new Vector3(540, 960, 0)).gameObject);
+		gc.NewCatPopup = Builder.Hidden(Builder.Image("NewCatPopup", canvas, new Vector3(540, 960, 0)).gameObject);
 		var panel = Builder.Image("NewCatPanel", gc.NewCatPopup.transform, new Vector3(540, 1076, 0)).transform;
 		Builder.Text("NewCatTitle", panel, new Vector3(540, 1400, 0), "New creature!");
 		Builder.Image("NewCatImage", panel, new Vector3(540, 1100, 0));
 		gc.InfoText = Builder.Text("InfoText", panel, new Vector3(540, 800, 0));
 		Builder.Text("NewCatName", panel, new Vector3(540, 950, 0));
 		Builder.Button("CloseUnlockedPopup", panel, new Vector3(540, 600, 0), gc.CloseUnlockedPopup);
-		gc.NewCatPopupRegionButton = Hidden(Builder.Image("NewCatRegion", panel, new Vector3(540, 700, 0)).gameObject);
+		gc.NewCatPopupRegionButton = Builder.Hidden(Builder.Image("NewCatRegion", panel, new Vector3(540, 700, 0)).gameObject);
 		Builder.Image("NewCatRegionImage", gc.NewCatPopupRegionButton.transform, new Vector3(540, 700, 0));
 
 		gc.RespawnButton = Builder.Button("RespawnButton", canvas, new Vector3(900, 1450, 0), gc.RespawnUniverse);
 		Builder.Button("ComicsButton", canvas, new Vector3(100, 1700, 0), gc.OnButtonComicsClick);
-		gc.Hole = Hidden(Builder.Add<SkeletonGraphic>("Hole", canvas, new Vector3(540, 1128, 0)).gameObject);
+		gc.Hole = Builder.Hidden(Builder.Add<SkeletonGraphic>("Hole", canvas, new Vector3(540, 1128, 0)).gameObject);
 		gc.Black = Builder.Image("Black", canvas, new Vector3(540, 960, 0)).gameObject;
 		gc.Black.GetComponent<Image>().color = Color.black;
 
@@ -153,11 +153,5 @@ public static class MainScene
 		var renderer = Builder.Add<SpriteRenderer>(name, parent);
 		renderer.sprite = sprite == null ? null : Builder.Sprite(sprite);
 		return renderer as T ?? renderer.gameObject.AddComponent<T>();
-	}
-
-	private static GameObject Hidden(GameObject go)
-	{
-		go.SetActive(false);
-		return go;
 	}
 }

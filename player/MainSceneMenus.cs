@@ -19,14 +19,14 @@ public static class MainSceneMenus
 
 		// Menu buttons along the bottom, settings at the top right.
 		var magneto = Builder.Button("MagnetoButton", canvas, new Vector3(970, 130, 0), gc.Magneto).gameObject;
-		gc.MagnetoTimer = Hidden(Builder.Text("MagnetoTimer", magneto.transform, new Vector3(970, 60, 0), "∞").gameObject);
-		gc.MagnetoClose = Hidden(Builder.Image("MagnetoClose", magneto.transform, new Vector3(1030, 190, 0)).gameObject);
+		gc.MagnetoTimer = Builder.Hidden(Builder.Text("MagnetoTimer", magneto.transform, new Vector3(970, 60, 0), "∞").gameObject);
+		gc.MagnetoClose = Builder.Hidden(Builder.Image("MagnetoClose", magneto.transform, new Vector3(1030, 190, 0)).gameObject);
 		var wiki = Builder.Button("WikiButton", canvas, new Vector3(110, 130, 0), gc.ShowWiki).gameObject;
 		var upgrades = Builder.Button("UpgradeButton", canvas, new Vector3(300, 130, 0), gc.OpenUpgradeShop).gameObject;
-		gc.AttentionUpgrade = Hidden(Builder.Image("AttentionUpgrade", upgrades.transform, new Vector3(350, 190, 0)).gameObject);
+		gc.AttentionUpgrade = Builder.Hidden(Builder.Image("AttentionUpgrade", upgrades.transform, new Vector3(350, 190, 0)).gameObject);
 		cc.CatShopButton = Builder.Button("CatShopButton", canvas, new Vector3(540, 150, 0), gc.OpenCatShop);
 		Builder.Add<SkeletonGraphic>("CatShopButtonAnim", cc.CatShopButton.transform, new Vector3(540, 150, 0));
-		gc.Attention = Hidden(Builder.Image("Attention", cc.CatShopButton.transform, new Vector3(600, 220, 0)).gameObject);
+		gc.Attention = Builder.Hidden(Builder.Image("Attention", cc.CatShopButton.transform, new Vector3(600, 220, 0)).gameObject);
 		cc.CrystalShopButton = Builder.Button("CrystalShopButton", canvas, new Vector3(780, 130, 0), gc.OpenCrystalShop);
 		var settings = Builder.Button("SettingsButton", canvas, new Vector3(1000, 1830, 0), gc.ShowSettings).gameObject;
 		cc.Buttons = new[] { magneto, wiki, upgrades, cc.CatShopButton.gameObject, cc.CrystalShopButton.gameObject, settings, gc.ProgressButton };
@@ -58,10 +58,10 @@ public static class MainSceneMenus
 
 		gc.MultiTimer = Builder.Button("MultiplierIcon", canvas, new Vector3(900, 1700, 0), gc.MultiTimerClick).gameObject.AddComponent<MultiplierTimer>();
 		cc.MultiplierIcon = gc.MultiTimer.gameObject;
-		gc.SaleButton = Hidden(Builder.Button("SaleButton", canvas, new Vector3(100, 1500, 0), gc.OnSpecialOfferClick).gameObject);
+		gc.SaleButton = Builder.Hidden(Builder.Button("SaleButton", canvas, new Vector3(100, 1500, 0), gc.OnSpecialOfferClick).gameObject);
 		gc.OfferTimer = gc.SaleButton.AddComponent<OfferTimer>();
-		gc.MessageText = Hidden(Builder.Text("MessageText", canvas, new Vector3(540, 1200, 0)).gameObject).AddComponent<DissaperingText>();
-		gc.StartCollectedPopup = Hidden(Builder.Text("StartCollectedPopup", canvas, new Vector3(540, 1100, 0)).gameObject);
+		gc.MessageText = Builder.Hidden(Builder.Text("MessageText", canvas, new Vector3(540, 1200, 0)).gameObject).AddComponent<DissaperingText>();
+		gc.StartCollectedPopup = Builder.Hidden(Builder.Text("StartCollectedPopup", canvas, new Vector3(540, 1100, 0)).gameObject);
 
 		// Cat shop: one element per creature level.
 		var catShop = Popup("CatShopPopup", canvas, "cat_shop").AddComponent<CatShopController>();
@@ -159,16 +159,10 @@ public static class MainSceneMenus
 		gc.PurchaserObject.Game = gc;
 	}
 
-	private static GameObject Hidden(GameObject go)
-	{
-		go.SetActive(false);
-		return go;
-	}
-
 	// An inactive popup panel; a title when titleKey is given (child 0 otherwise is the caller's).
 	private static GameObject Popup(string name, Transform canvas, string titleKey)
 	{
-		var popup = Hidden(Builder.Image(name, canvas, Center).gameObject);
+		var popup = Builder.Hidden(Builder.Image(name, canvas, Center).gameObject);
 		if (titleKey != null)
 		{
 			Builder.Text(name + "Title", popup.transform, new Vector3(540, 1700, 0), Localizator.s(titleKey));

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using Dordevel;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class AdsTests
@@ -43,8 +42,6 @@ public class AdsTests
 		return log.ToString();
 	}
 
-	static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
-
 	[Fact]
 	public void PanelsShowTheDefaultQueuesAndTheirAds()
 	{
@@ -52,10 +49,10 @@ public class AdsTests
 		var log = Log(() => TestHost.Run("wait 2", "click Admob NS", "click UnityAds REW", "click Vungle REW", "wait 1"));
 		Assert.Contains("AdMob: interstitial shown", log);
 		Assert.Single(log.Split('\n'), line => line.StartsWith("reward callback: True"));
-		Assert.Equal("NS  Enabled: True, Ready: True", Text("Admob Interstitial"));
-		Assert.Equal("REW Enabled: True, Ready: True", Text("UnityAds Rewarded"));
-		Assert.Equal("NS  Enabled: True, Ready: True", Text("DordevelAds Interstitial"));
-		Assert.Equal("REW Enabled: False, Ready: False", Text("Vungle Rewarded"));
+		Assert.Equal("NS  Enabled: True, Ready: True", TestHost.Text("Admob Interstitial"));
+		Assert.Equal("REW Enabled: True, Ready: True", TestHost.Text("UnityAds Rewarded"));
+		Assert.Equal("NS  Enabled: True, Ready: True", TestHost.Text("DordevelAds Interstitial"));
+		Assert.Equal("REW Enabled: False, Ready: False", TestHost.Text("Vungle Rewarded"));
 	}
 
 	[Fact]

@@ -1,7 +1,6 @@
 using Dordevel;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.UI;
 using Xunit;
 
 public class MenusTests
@@ -19,11 +18,6 @@ public class MenusTests
 		return GameObject.Find(name) != null;
 	}
 
-	private static string Text(string name)
-	{
-		return GameObject.Find(name).GetComponent<Text>().text;
-	}
-
 	[Fact]
 	public void CatShopSellsForCoinsAndRefusesWithout()
 	{
@@ -32,7 +26,7 @@ public class MenusTests
 		profile.coins = 0;
 		TestHost.Run("click CatShopButton");
 		var cats = GameObject.FindGameObjectsWithTag("cat").Length;
-		var price = Text("CatShopPrice1");
+		var price = TestHost.Text("CatShopPrice1");
 
 		TestHost.Run("click BuyCat1");
 		Assert.Equal(cats, GameObject.FindGameObjectsWithTag("cat").Length);
@@ -44,7 +38,7 @@ public class MenusTests
 		Assert.Equal(cats + 1, GameObject.FindGameObjectsWithTag("cat").Length);
 		Assert.Equal(coins - long.Parse(price), profile.coins);
 		Assert.Equal(1, profile.GetCatPurchased(1));
-		Assert.NotEqual(price, Text("CatShopPrice1"));
+		Assert.NotEqual(price, TestHost.Text("CatShopPrice1"));
 		TestHost.Run("click CloseCatShop");
 		Assert.False(Active("CatShopPopup"));
 	}
@@ -57,14 +51,14 @@ public class MenusTests
 		profile.coins = 0;
 		TestHost.Run("click UpgradeButton", "click BuyUpgrade1");
 		Assert.Equal(0, profile.upd1lvl);
-		Assert.Equal("500", Text("UpgradePrice1"));
+		Assert.Equal("500", TestHost.Text("UpgradePrice1"));
 
 		TestHost.Run("click Add 100B Coins");
 		var coins = profile.coins;
 		TestHost.Run("click BuyUpgrade1");
 		Assert.Equal(1, profile.upd1lvl);
 		Assert.Equal(coins - 500, profile.coins);
-		Assert.Equal("1.50K", Text("UpgradePrice1"));
+		Assert.Equal("1.50K", TestHost.Text("UpgradePrice1"));
 		TestHost.Run("click CloseUpgradeShop");
 		Assert.False(Active("UpgradeShopPopup"));
 	}
@@ -77,7 +71,7 @@ public class MenusTests
 		profile.crystalls = 0;
 		Assert.True(Purchaser.IsShopAvailable);
 		TestHost.Run("click MagnetoButton");
-		Assert.Equal(Localizator.s("not_enough_crystals_buy"), Text("PopupText"));
+		Assert.Equal(Localizator.s("not_enough_crystals_buy"), TestHost.Text("PopupText"));
 		TestHost.Run("click PopupOK");
 		Assert.False(Active("Popup"));
 		Assert.True(Active("CrystalShopPopup"));

@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Starts a scene as the player does, on a fresh engine and a prefs file of the test's own.
@@ -24,5 +25,13 @@ public static class TestHost
 		{
 			Commands.Execute(command);
 		}
+	}
+
+	/// <summary>
+	/// What the active object's Text shows.
+	/// </summary>
+	public static string Text(string name)
+	{
+		return GameObject.Find(name).GetComponent<Text>().text;
 	}
 }
