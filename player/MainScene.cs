@@ -101,7 +101,13 @@ public static class MainScene
 		gc.InfoText = Builder.Text("InfoText", panel, new Vector3(540, 800, 0));
 		Builder.Text("NewCatName", panel, new Vector3(540, 950, 0));
 		Builder.Button("CloseUnlockedPopup", panel, new Vector3(540, 600, 0), gc.CloseUnlockedPopup);
-		gc.NewCatPopupRegionButton = Builder.Hidden(Builder.Image("NewCatRegion", panel, new Vector3(540, 700, 0)).gameObject);
+		// The new world's button: to the world of the creature just unlocked, and its tutorial.
+		gc.NewCatPopupRegionButton = Builder.Hidden(Builder.Button("NewCatRegion", panel, new Vector3(540, 700, 0), () =>
+		{
+			gc.CloseUnlockedPopup();
+			gc.MoveToLevel(BaseProfile.instance.catsOpened / 6);
+			gc.TutorNewWorld(true);
+		}).gameObject);
 		Builder.Image("NewCatRegionImage", gc.NewCatPopupRegionButton.transform, new Vector3(540, 700, 0));
 
 		gc.RespawnButton = Builder.Button("RespawnButton", canvas, new Vector3(900, 1450, 0), gc.RespawnUniverse);

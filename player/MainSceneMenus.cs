@@ -37,7 +37,11 @@ public static class MainSceneMenus
 			var to = i;
 			var name = "Level" + (i + 1);
 			var position = new Vector3(80, 500 + i * 170, 0);
-			var button = Builder.Button(name, canvas, position, () => gc.MoveToLevelButton(to)).gameObject;
+			var button = Builder.Button(name, canvas, position, () =>
+			{
+				gc.MoveToLevelButton(to);
+				gc.TutorNewWorld();
+			}).gameObject;
 			button.AddComponent<Animator>();
 			var levelButton = button.AddComponent<ButtonsController>();
 			var mark = Builder.Image(name + "New", button.transform, position, Builder.Sprite("world" + (i + 1)));

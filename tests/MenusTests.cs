@@ -1,6 +1,7 @@
 using Dordevel;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 using Xunit;
 
 public class MenusTests
@@ -104,6 +105,24 @@ public class MenusTests
 		Assert.False(GameObject.Find("Level2").GetComponent<ButtonsController>().LockState);
 		Assert.True(GameObject.Find("Level3").GetComponent<ButtonsController>().LockState);
 		Assert.False(Active("Level4"));
+	}
+
+	[Fact]
+	public void RegionButtonOpensWorldTwoAndTheWorldButtonsEndItsTutorial()
+	{
+		StartPastTutorial();
+		var game = Object.FindObjectOfType<GameController>();
+		var catShop = GameObject.Find("CatShopButton").GetComponent<Button>();
+		TestHost.Run("click Spawn cat 6", "wait 2", "click NewCatRegion", "wait 2");
+		Assert.Equal(1, game.CurrLayer);
+		Assert.False(catShop.enabled);
+
+		TestHost.Run("click Level1", "wait 2");
+		Assert.Equal(0, game.CurrLayer);
+		Assert.False(catShop.enabled);
+		TestHost.Run("click Level2", "wait 2");
+		Assert.True(catShop.enabled);
+		Assert.False(Active("Finger"));
 	}
 
 	[Fact]
