@@ -34,7 +34,8 @@ public class UICanvasController : MonoBehaviour
 
 	/// <summary>
 	/// Shows the buttons of the opened worlds and of the next one, locks those past the highest
-	/// opened world, and returns how many more creature levels open the next world.
+	/// opened world, fills the next one's button toward it, and returns how many more creature
+	/// levels open the next world.
 	/// </summary>
 	public int ShowLevelsButtons()
 	{
@@ -43,7 +44,18 @@ public class UICanvasController : MonoBehaviour
 		for (var i = 0; i < LevelsButtons.Length; i++)
 		{
 			LevelsButtons[i].SetActive(i <= openedWorld + 1);
-			LevelsButtons[i].GetComponent<ButtonsController>().LockState = i > openedWorld;
+			var levelButton = LevelsButtons[i].GetComponent<ButtonsController>();
+			levelButton.LockState = i > openedWorld;
+			// The fills as the unlock popup of the creature catsOpened leaves them.
+			if (i <= openedWorld)
+			{
+				levelButton.HideFill();
+			}
+			else if (i == openedWorld + 1)
+			{
+				levelButton.ShowFill();
+				levelButton.Fill(Mathf.Round((catsOpened % 6 + 1) / 7f * 100));
+			}
 		}
 		return 6 * (openedWorld + 1) - catsOpened;
 	}

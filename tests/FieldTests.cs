@@ -88,6 +88,8 @@ public class FieldTests
 		// One saved crate and two owed for 25 s away at the 10 s period.
 		var path = StartWith(p =>
 		{
+			p.catsOpened = 1;
+			p.OpenCatsProgress = 10f;
 			p.SetCatAtGame(1, 2);
 			p.SetCrateAtGame(1, 1);
 			p.lastCrateGeneratedTimestamp = GameController.GetCurrentTime() - 25;
@@ -99,6 +101,8 @@ public class FieldTests
 		TestHost.Start(Scenes.Main, 1, path);
 		Assert.Equal(2, CatLevels().Length);
 		Assert.Equal(3, Crates());
+		Assert.Equal("10%", TestHost.Text("ProgressText"));
+		Assert.Equal(0.29f, GameObject.Find("Level2Fill").GetComponent<UnityEngine.UI.Image>().fillAmount, 5);
 
 		TestHost.Run("tap crate 0", "quit");
 		TestHost.Start(Scenes.Main, 1, path);
