@@ -108,6 +108,13 @@ public static class MainSceneMenus
 		var crystalShop = Popup("CrystalShopPopup", canvas, "crystal_shop");
 		cc.CrystalShopPopup = crystalShop;
 		Builder.Button("SpecialOffer", crystalShop.transform, new Vector3(540, 1200, 0), gc.OnSpecialOfferClick);
+		for (var i = 0; i < Purchaser.CrystalPacks.Length; i++)
+		{
+			var pack = Purchaser.CrystalPacks[i];
+			var position = new Vector3(540, 950 - i * 250, 0);
+			var buy = Builder.Button("BuyCrystals" + (i + 1), crystalShop.transform, position, () => gc.PurchaserObject.BuyConsumable(pack.Key));
+			Builder.Text("CrystalsPack" + (i + 1), buy.transform, position, pack.Value.ToString());
+		}
 		Builder.Button("CloseCrystalShop", crystalShop.transform, new Vector3(980, 1700, 0), gc.CloseCrystalShop);
 
 		gc.OfferPopup = Popup("OfferPopup", canvas, "special_offer");

@@ -1,13 +1,22 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
 /// <summary>
-/// The store: the special offer is its one product. A completed purchase closes the shops and
-/// gives the offer; a failed one gives nothing.
+/// The store: the special offer and the crystal packs. A completed purchase closes the shops and
+/// gives the offer or the pack's crystals; a failed one gives nothing.
 /// </summary>
 public class Purchaser : MonoBehaviour, IStoreListener
 {
 	public const string SuperOffer = "com.selrarel.cats.evolution.superoffer";
+
+	// The crystal packs: product id and the crystals it gives.
+	public static readonly KeyValuePair<string, int>[] CrystalPacks =
+	{
+		new KeyValuePair<string, int>("com.selrarel.cats.evolution.crystals10", 10),
+		new KeyValuePair<string, int>("com.selrarel.cats.evolution.crystals50", 50),
+		new KeyValuePair<string, int>("com.selrarel.cats.evolution.crystals150", 150)
+	};
 
 	private static IStoreController _storeController;
 	private static IExtensionProvider _storeExtensionProvider;
@@ -25,6 +34,10 @@ public class Purchaser : MonoBehaviour, IStoreListener
 		_storeController = null;
 		var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
 		builder.AddProduct(SuperOffer, ProductType.Consumable);
+		foreach (var pack in CrystalPacks)
+		{
+			builder.AddProduct(pack.Key, ProductType.Consumable);
+		}
 		UnityPurchasing.Initialize(this, builder);
 	}
 
@@ -68,6 +81,13 @@ public class Purchaser : MonoBehaviour, IStoreListener
 		{
 			BaseProfile.instance.OfferBuy = 1;
 			Game.BuyOffer();
+		}
+		foreach (var pack in CrystalPacks)
+		{
+			if (id == pack.Key)
+			{
+				Game.SetCrystallAmount(pack.Value);
+			}
 		}
 		return PurchaseProcessingResult.Complete;
 	}

@@ -65,7 +65,7 @@ public class MenusTests
 	}
 
 	[Fact]
-	public void CrystalShopOpensFromMagnetoAndOnlyAnApprovedPurchaseGivesTheOffer()
+	public void CrystalShopOpensFromMagnetoAndOnlyAnApprovedPurchaseGivesTheOfferOrCrystals()
 	{
 		StartPastTutorial();
 		var profile = BaseProfile.instance;
@@ -75,6 +75,9 @@ public class MenusTests
 		Assert.Equal(Localizator.s("not_enough_crystals_buy"), TestHost.Text("PopupText"));
 		TestHost.Run("click PopupOK");
 		Assert.False(Active("Popup"));
+		Assert.True(Active("CrystalShopPopup"));
+		TestHost.Run("click BuyCrystals2");
+		Assert.Equal(0, profile.crystalls);
 		Assert.True(Active("CrystalShopPopup"));
 
 		TestHost.Run("click SpecialOffer", "click BuyOffer");
@@ -86,13 +89,18 @@ public class MenusTests
 		try
 		{
 			TestHost.Run("click BuyOffer");
+			Assert.Equal(1, profile.OfferBuy);
+			Assert.False(Active("OfferPopup"));
+			Assert.False(Active("CrystalShopPopup"));
+
+			TestHost.Run("click CrystalShopButton", "click BuyCrystals2");
 		}
 		finally
 		{
 			UnityPurchasing.ApprovePurchasesForTests(false);
 		}
-		Assert.Equal(1, profile.OfferBuy);
-		Assert.False(Active("OfferPopup"));
+		Assert.Equal(50, profile.crystalls);
+		Assert.Equal("50", TestHost.Text("crystallAmount"));
 		Assert.False(Active("CrystalShopPopup"));
 	}
 
