@@ -1415,6 +1415,7 @@ public class GameController : MonoBehaviour
 				BaseProfile.instance.isTransitionOpen = 0;
 				BaseProfile.instance.crystalls += 30;
 				BaseProfile.instance.coins = 0;
+				BaseProfile.instance.OpenCatsProgress = 0;
 
 				for (var i = 0; i < CatSprites.Length; i++)
 				{

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Dordevel;
 using UnityEngine;
 using Xunit;
 
@@ -108,6 +109,31 @@ public class FieldTests
 		TestHost.Start(Scenes.Main, 1, path);
 		Assert.Equal(3, CatLevels().Length);
 		Assert.Equal(2, Crates());
+	}
+
+	[Fact]
+	public void NewUniverseNeedsFourUpgradesAndResetsCoinsAndProgress()
+	{
+		var path = StartWith(p =>
+		{
+			p.catsOpened = 30;
+			p.MaxLevelCatUpgrade = 3;
+			p.OpenCatsProgress = 100f;
+			p.coins = 500;
+			p.crystalls = 5;
+		});
+		TestHost.Run("click Level5", "wait 2", "click RespawnButton");
+		Assert.Equal(Localizator.s("respawn_message_info"), TestHost.Text("PopupText"));
+
+		BaseProfile.instance.MaxLevelCatUpgrade = 4;
+		TestHost.Run("click PopupOK", "click RespawnButton", "click PopupOK", "wait 1");
+		Assert.Equal(0, BaseProfile.instance.coins);
+		Assert.Equal(35, BaseProfile.instance.crystalls);
+		Assert.Equal("Universe 1", TestHost.Text("UniverseLevelLabel"));
+
+		TestHost.Run("quit");
+		TestHost.Start(Scenes.Main, 1, path);
+		Assert.Equal("0%", TestHost.Text("ProgressText"));
 	}
 
 	[Fact]
