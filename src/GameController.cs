@@ -593,8 +593,12 @@ public class GameController : MonoBehaviour
 
 			if (combine)
 			{
-				// A crystal is spent only when something will actually merge.
-				BaseProfile.instance.crystalls -= 1;
+				// A crystal is spent only when something will actually merge, and never after the offer
+				// was bought (that path asks for no crystal).
+				if (BaseProfile.instance.OfferBuy != 1)
+				{
+					BaseProfile.instance.crystalls -= 1;
+				}
 				magnetoSound.Play();
 
 				var prevLayer = CurrLayer;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using Dordevel;
 using UnityEngine;
 using Xunit;
@@ -9,13 +10,15 @@ public class AdsTests
 {
 	static readonly string Tokens = Path.Combine(AppContext.BaseDirectory, "Resources", "DordevelTokens.txt");
 
-	// The ads scene started with these queue tokens in place of the file's empty ones.
-	static DordevelPlugin Start(string interstitial, string rewarded)
+	// The ads scene started with these queue tokens in place of the file's empty ones, and the
+	// token named emptied; the file is back as it was once the scene has started.
+	static DordevelPlugin Start(string interstitial, string rewarded, string emptied = "none")
 	{
 		var original = File.ReadAllText(Tokens);
 		try
 		{
-			File.WriteAllText(Tokens, original.Replace("Queue_interstitial=", "Queue_interstitial=" + interstitial).Replace("Queue_rewarded=", "Queue_rewarded=" + rewarded));
+			var tokens = original.Replace("Queue_interstitial=", "Queue_interstitial=" + interstitial).Replace("Queue_rewarded=", "Queue_rewarded=" + rewarded);
+			File.WriteAllText(Tokens, Regex.Replace(tokens, "^" + emptied + "=.*$", emptied + "=", RegexOptions.Multiline));
 			TestHost.Start(Scenes.Ads);
 		}
 		finally
@@ -69,15 +72,43 @@ public class AdsTests
 	}
 
 	[Fact]
+	public void AFailedAdMobLoadAndAnExpiredAdColonyAdAreLoadedAgain()
+	{
+		// AdMob's interstitial fails with its ad unit emptied; the unit is back for the next load.
+		Start("0", "4", "AdMob_Interstitial");
+		var admob = NetworksFactory.GetWrapperFor(AdNetwork.Admob).GetInterstitial();
+		var adcolony = NetworksFactory.GetWrapperFor(AdNetwork.Adcolony).GetRewarded();
+		Assert.False(admob.IsInterstitialReady());
+		Assert.True(adcolony.IsRewardedReady());
+		Engine.Run(AdColony.Ads.ExpirySeconds + 1);
+		Assert.True(admob.IsInterstitialReady());
+		Assert.True(adcolony.IsRewardedReady());
+	}
+
+	[Fact]
 	public void RewardsReachTheCallbackFromWrappersAndAppLovinEvents()
 	{
-		var plugin = Start("", "3, 7");
+		var plugin = Start("", "3, 7, 4");
 		var rewards = new List<bool>();
 		plugin.ShowRewardedVideoAd(AdNetwork.Vungle, rewards.Add);
 		plugin.ShowRewardedVideoAd(AdNetwork.Applovin, rewards.Add);
+		plugin.ShowRewardedVideoAd(AdNetwork.Adcolony, rewards.Add);
 		// Unity Ads, on by default, is out of the queues now.
 		plugin.ShowRewardedVideoAd(AdNetwork.UnityAds, rewards.Add);
-		Assert.Equal(new[] { true, true }, rewards);
+		Assert.Equal(new[] { true, true, true }, rewards);
 		Assert.False(NetworksFactory.GetWrapperFor(AdNetwork.UnityAds).GetRewarded().IsRewardedEnabled());
+
+		// An AdColony view closed before its end grants no reward.
+		Engine.Step();
+		AdColony.Ads.CloseEarlyForTests(true);
+		try
+		{
+			plugin.ShowRewardedVideoAd(AdNetwork.Adcolony, rewards.Add);
+		}
+		finally
+		{
+			AdColony.Ads.CloseEarlyForTests(false);
+		}
+		Assert.Equal(new[] { true, true, true }, rewards);
 	}
 }

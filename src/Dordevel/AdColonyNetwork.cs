@@ -75,7 +75,7 @@ namespace Dordevel
         
         void INetworkRewarded.OnInitRewarded(Action<bool> onComplete)
         {
-            // The stored callback receives true when the rewarded ad closes.
+            // The stored callback receives AdColony's reward flag for the rewarded zone.
             this.onRewardAction = onComplete;
             isRewardedEnabled = DordevelLocator.getPlugin().IsNetworkEnabledFor(AdNetwork.Adcolony, AdPlacement.Rewarded);
         }
@@ -125,7 +125,10 @@ namespace Dordevel
             // Request failed, invoked when Ad not ready
             Ads.OnRequestInterstitialFailedWithZone += (zoneId) => {
                 if (zoneId.Equals(DordevelIDChecker.GetTokenByType(TokenType.Adcolony_interstitial)))
+                {
                     Debug.Log(GetType().Name + " interstitial failed to load");
+                    DordevelLocator.getPlugin().LoadAgainLater(() => Ads.RequestInterstitialAd(zoneId, null));
+                }
             };
             
             // Closed callback
@@ -179,20 +182,37 @@ namespace Dordevel
             // Request failed, invoked when Ad not ready
             Ads.OnRequestInterstitialFailedWithZone += (zoneId) => {
                 if (zoneId.Equals(DordevelIDChecker.GetTokenByType(TokenType.Adcolony_rewarded)))
+                {
                     Debug.Log(GetType().Name + " rewarded failed to load");
+                    DordevelLocator.getPlugin().LoadAgainLater(() => Ads.RequestInterstitialAd(zoneId, null));
+                }
             };
             
             Ads.OnClosed += (ad) => {
                 if (ad == adcolonyRewarded)
                 {
-                    // Closing the rewarded ad clears it, reloads its zone and then reports true to
-                    // the reward callback.
+                    // Closing the rewarded ad clears it and reloads its zone.
                     adcolonyRewarded = null;
                     
                     Ads.RequestInterstitialAd(DordevelIDChecker.GetTokenByType(TokenType.Adcolony_rewarded), null);
+                }
+            };
+
+            // The reward callback gets AdColony's own reward flag, so a view closed early grants nothing.
+            Ads.OnRewardGranted += (zoneId, success, name, amount) => {
+                if (zoneId.Equals(DordevelIDChecker.GetTokenByType(TokenType.Adcolony_rewarded)))
+                {
                     Debug.Log(GetType().Name + " reward collected");
-                    
-                    onRewardAction.Invoke(true);
+                    onRewardAction.Invoke(success);
+                }
+            };
+
+            Ads.OnExpiring += (ad) =>
+            {
+                if (ad == adcolonyRewarded)
+                {
+                    // Requests a replacement for the same zone, as the interstitial does.
+                    Ads.RequestInterstitialAd(ad.ZoneId, null);
                 }
             };
 

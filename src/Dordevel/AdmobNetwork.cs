@@ -120,7 +120,8 @@ namespace Dordevel
         }
         
         /// <summary>
-        /// Each close loads a fresh interstitial, so one is ready for the next show.
+        /// Each close loads a fresh interstitial, so one is ready for the next show; a failed load
+        /// loads again later.
         /// </summary>
         private void HandleAdmobClosed(object sender, EventArgs args)
         {
@@ -135,6 +136,7 @@ namespace Dordevel
         private void HandleAdmobFailedToLoad(object sender, EventArgs args)
         {
             Debug.Log(GetType().Name + " interstitial failed to load");
+            DordevelLocator.getPlugin().LoadAgainLater(() => RequestInterstitial());
         }
         #endregion
         
@@ -146,7 +148,7 @@ namespace Dordevel
                 return;
 
             // Instance is one shared object across loads. Handlers are added only on the first
-            // load, and the close handler reloads with false so they are not added again.
+            // load, and the close and failure handlers reload with false so they are not added again.
             admobRewarded = RewardBasedVideoAd.Instance;
             if (withHandlers)
             {
@@ -192,6 +194,7 @@ namespace Dordevel
         private void HandleRewardBasedVideoFailedToLoad(object sender, EventArgs args)
         {
             Debug.Log(GetType().Name + " rewarded ads failed to load");
+            DordevelLocator.getPlugin().LoadAgainLater(() => RequestAdmobRewarded(false));
         }
         #endregion
     }

@@ -97,6 +97,7 @@ namespace Dordevel
                 Chartboost.didFailToLoadInterstitial += (CBLocation loc, CBImpressionError err) =>
                 {
                     Debug.Log(this.GetType().Name + " interstitial failed to load");
+                    DordevelLocator.getPlugin().LoadAgainLater(() => Chartboost.cacheInterstitial(CBLocation.Default));
                 };
                 // Caching waits for initialization; if the SDK has already initialized when this
                 // subscribes, the handler may never run.
@@ -119,6 +120,7 @@ namespace Dordevel
                 Chartboost.didFailToLoadRewardedVideo += (CBLocation loc, CBImpressionError err) =>
                 {
                     Debug.Log(this.GetType().Name + " rewarded failed to load");
+                    DordevelLocator.getPlugin().LoadAgainLater(() => Chartboost.cacheRewardedVideo(CBLocation.Default));
                 };
                 // Grants the reward and then caches the next video, so another rewarded ad becomes
                 // available.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Dordevel.IDChecker;
@@ -11,6 +12,9 @@ namespace Dordevel
     /// </summary>
     public class DordevelPlugin : MonoBehaviour
     {
+        // Seconds a wrapper waits after a failed load before it loads again.
+        private const float ReloadPause = 30f;
+
         private QueueParser queueParser;
         private Action<bool> rewardCallback;
 
@@ -80,6 +84,21 @@ namespace Dordevel
         {
             Debug.Log("Show interstitial: " + network);
             NetworksFactory.GetWrapperFor(network).GetInterstitial().ShowInterstitial();
+        }
+
+        /// <summary>
+        /// A wrapper whose load failed loads again through here, after a pause, so a lasting
+        /// failure is not requested again at once.
+        /// </summary>
+        public void LoadAgainLater(Action load)
+        {
+            StartCoroutine(LoadAfterPause(load));
+        }
+
+        private IEnumerator LoadAfterPause(Action load)
+        {
+            yield return new WaitForSeconds(ReloadPause);
+            load();
         }
 
         /// <summary>

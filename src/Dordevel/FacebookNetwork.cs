@@ -75,6 +75,7 @@ namespace Dordevel
                 facebookInterstitial.InterstitialAdDidFailWithError = (error) =>
                 {
                     Debug.Log(this.GetType().Name + " interstitial failed to load");
+                    DordevelLocator.getPlugin().LoadAgainLater(() => facebookInterstitial.LoadAd());
                 };
                 // Reloads after the ad closes so the next interstitial is already loading.
                 facebookInterstitial.InterstitialAdDidClose = () =>

@@ -106,6 +106,8 @@ namespace Dordevel
         private void HandleAdPlayable(string placementId, bool playable)
         {
             Debug.Log(GetType().Name + " " + placementId + (playable ? " loaded" : " failed to load"));
+            if (!playable)
+                DordevelLocator.getPlugin().LoadAgainLater(() => Vungle.loadAd(placementId));
         }
 
         private void HandleAdFinished(string placementId, AdFinishedEventArgs args)

@@ -1,4 +1,4 @@
-// Stand-in for the AdColony SDK: not the real package. Requests for configured zones load a frame later (others fail); a shown ad closes at once.
+// Stand-in for the AdColony SDK: not the real package. Requests for configured zones load a frame later (others fail) and expire after ExpirySeconds; a shown ad grants its zone's reward and closes at once.
 using System;
 using System.Collections.Generic;
 
@@ -23,16 +23,28 @@ namespace AdColony
 
 	public static class Ads
 	{
+		// Game time a loaded ad stays showable.
+		public const float ExpirySeconds = 300;
 		static List<string> zones = new List<string>();
+		static bool closeEarly;
 
 		public static event Action<InterstitialAd> OnRequestInterstitial, OnClosed, OnExpiring;
 		public static event Action<string> OnRequestInterstitialFailedWithZone;
+		// Zone id, success, reward name, reward amount.
+		public static event Action<string, bool, string, int> OnRewardGranted;
 
 		internal static void Clear()
 		{
 			zones.Clear();
 			OnRequestInterstitial = OnClosed = OnExpiring = null;
 			OnRequestInterstitialFailedWithZone = null;
+			OnRewardGranted = null;
+		}
+
+		/// <summary>Not AdColony API: lets a test close shown ads before their end (true), so they grant no reward.</summary>
+		public static void CloseEarlyForTests(bool early)
+		{
+			closeEarly = early;
 		}
 
 		public static void Configure(string appId, AppOptions appOptions, params string[] zoneIds)
@@ -46,7 +58,16 @@ namespace AdColony
 			{
 				if (zones.Contains(zoneId))
 				{
-					OnRequestInterstitial?.Invoke(new InterstitialAd { ZoneId = zoneId });
+					var ad = new InterstitialAd { ZoneId = zoneId };
+					OnRequestInterstitial?.Invoke(ad);
+					AdSdk.Later(() =>
+					{
+						if (!ad.Expired)
+						{
+							OnExpiring?.Invoke(ad);
+							ad.gen = -1;
+						}
+					}, ExpirySeconds);
 				}
 				else
 				{
@@ -60,7 +81,7 @@ namespace AdColony
 			if (!ad.Expired)
 			{
 				ad.gen = -1;
-				AdSdk.Show("AdColony: zone " + ad.ZoneId, null, () => OnClosed?.Invoke(ad));
+				AdSdk.Show("AdColony: zone " + ad.ZoneId, closeEarly ? null : () => OnRewardGranted?.Invoke(ad.ZoneId, true, "reward", 1), () => OnClosed?.Invoke(ad));
 			}
 		}
 	}

@@ -9,7 +9,7 @@ class AdSdk : MonoBehaviour
 {
 	static AdSdk live;
 	public static int Gen;
-	List<(int frame, Action act)> queue = new List<(int, Action)>();
+	List<(int frame, float at, Action act)> queue = new List<(int, float, Action)>();
 
 	// Makes the hidden object when there is none (SDK state made from now on belongs to it).
 	public static AdSdk Wake()
@@ -23,10 +23,10 @@ class AdSdk : MonoBehaviour
 		return live;
 	}
 
-	// Runs act in the first frame after this one.
-	public static void Later(Action act)
+	// Runs act in the first frame after this one that is at least seconds of game time away.
+	public static void Later(Action act, float seconds = 0)
 	{
-		Wake().queue.Add((Time.frameCount, act));
+		Wake().queue.Add((Time.frameCount, Time.time + seconds, act));
 	}
 
 	// A shown ad: logs "<what> shown", grants the reward if any, logs "<what> closed", then closes.
@@ -40,8 +40,8 @@ class AdSdk : MonoBehaviour
 
 	void Update()
 	{
-		var due = queue.FindAll(q => q.frame < Time.frameCount);
-		queue.RemoveAll(q => q.frame < Time.frameCount);
+		var due = queue.FindAll(q => q.frame < Time.frameCount && q.at <= Time.time);
+		queue.RemoveAll(q => q.frame < Time.frameCount && q.at <= Time.time);
 		foreach (var q in due)
 		{
 			q.act();

@@ -1,4 +1,4 @@
-// Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): not the real package. Loads succeed a frame later; a shown ad closes at once.
+// Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): not the real package. Loads succeed a frame later (with no ad unit id they fail); a shown ad closes at once.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -26,16 +26,23 @@ namespace GoogleMobileAds.Api
 	public class InterstitialAd
 	{
 		int loaded = -1;
+		string adUnitId;
 		public event EventHandler<EventArgs> OnAdLoaded, OnAdFailedToLoad, OnAdClosed;
 
 		public InterstitialAd(string adUnitId)
 		{
+			this.adUnitId = adUnitId;
 		}
 
 		public void LoadAd(AdRequest request)
 		{
 			AdSdk.Later(() =>
 			{
+				if (string.IsNullOrEmpty(adUnitId))
+				{
+					OnAdFailedToLoad?.Invoke(this, EventArgs.Empty);
+					return;
+				}
 				loaded = AdSdk.Gen;
 				OnAdLoaded?.Invoke(this, EventArgs.Empty);
 			});
@@ -72,6 +79,11 @@ namespace GoogleMobileAds.Api
 		{
 			AdSdk.Later(() =>
 			{
+				if (string.IsNullOrEmpty(adUnitId))
+				{
+					OnAdFailedToLoad?.Invoke(this, EventArgs.Empty);
+					return;
+				}
 				loaded = AdSdk.Gen;
 				OnAdLoaded?.Invoke(this, EventArgs.Empty);
 			});
