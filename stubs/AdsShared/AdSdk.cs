@@ -40,8 +40,9 @@ class AdSdk : MonoBehaviour
 
 	void Update()
 	{
-		var due = queue.FindAll(q => q.frame < Time.frameCount && q.at <= Time.time);
-		queue.RemoveAll(q => q.frame < Time.frameCount && q.at <= Time.time);
+		Predicate<(int frame, float at, Action act)> isDue = q => q.frame < Time.frameCount && q.at <= Time.time;
+		var due = queue.FindAll(isDue);
+		queue.RemoveAll(isDue);
 		foreach (var q in due)
 		{
 			q.act();
