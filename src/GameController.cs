@@ -262,11 +262,11 @@ public class GameController : MonoBehaviour
 		var corners = new Vector3[4];
 		GameAreaBounds.GetWorldCorners(corners);
 
-		var bottomRightCorner = MainCamera.ScreenToWorldPoint(corners[0]);
-		var topLeftCorner = MainCamera.ScreenToWorldPoint(corners[2]);
+		var bottomLeftCorner = MainCamera.ScreenToWorldPoint(corners[0]);
+		var topRightCorner = MainCamera.ScreenToWorldPoint(corners[2]);
 		// corners[0] and corners[2] are the bottom-left and top-right world corners of the bounds
 		// rectangle. The rect runs from one to the other.
-		GameArea = new Rect(bottomRightCorner, topLeftCorner - bottomRightCorner);
+		GameArea = new Rect(bottomLeftCorner, topRightCorner - bottomLeftCorner);
 	}
 
 	private void ShowUniverseLevel()
@@ -547,7 +547,7 @@ public class GameController : MonoBehaviour
 		// The current world's level range. For example, layer 2 gives 12..17.
 		var minCatLevel = CurrLayer * 6;
 		var maxCatLevel = (CurrLayer + 1) * 6 - 1;
-		var _centerPoint = new Vector2(0f, 0.88f);
+		var centerPoint = new Vector2(0f, 0.88f);
 		// Layer 4 has no merge action. It only shows a message and turns the button back on.
 		if (CurrLayer == 4)
 		{
@@ -642,7 +642,7 @@ public class GameController : MonoBehaviour
 						{
 							if (cat.GetComponent<Cat>().Layer != 4)
 							{
-								cat.GetComponent<Transform>().position = Vector2.Lerp(cat.GetComponent<Transform>().position, _centerPoint, 3 * Time.deltaTime);
+								cat.GetComponent<Transform>().position = Vector2.Lerp(cat.GetComponent<Transform>().position, centerPoint, 3 * Time.deltaTime);
 
 								if (cat.GetComponent<Transform>().localScale.y > 0.1f)
 								{
@@ -773,7 +773,7 @@ public class GameController : MonoBehaviour
 					if (cat.GetComponent<Cat>().Layer != 4)
 					{
 						cat.GetComponent<Cat>().SetReady(false);
-						cat.transform.position = _centerPoint;
+						cat.transform.position = centerPoint;
 						cat.SetActive(false);
 					}
 				}
@@ -893,10 +893,9 @@ public class GameController : MonoBehaviour
 			// Without the dialog flag, as on focus or resume, no cap is applied.
 			if (withDialog)
 			{
-				// The offline cap is in seconds because it is compared with totalTimeSeconds. With
-				// upd3lvl = 0 it is 7200. Each upgrade level adds 1800.
-				var maxOfflineHours = (120 + BaseProfile.instance.upd3lvl * 30) * 60;
-				offSeconds = totalTimeSeconds <= maxOfflineHours ? totalTimeSeconds : maxOfflineHours;
+				// With upd3lvl = 0 the cap is 7200 s. Each upgrade level adds 1800.
+				var maxOfflineSeconds = (120 + BaseProfile.instance.upd3lvl * 30) * 60;
+				offSeconds = totalTimeSeconds <= maxOfflineSeconds ? totalTimeSeconds : maxOfflineSeconds;
 			}
 
 			// Offline income is seconds times the saved cps. Nothing is added when the result is
