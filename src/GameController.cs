@@ -601,8 +601,6 @@ public class GameController : MonoBehaviour
 				}
 				magnetoSound.Play();
 
-				var prevLayer = CurrLayer;
-				var maxLevelOld = 0;
 				var offset = 0;
 				// OpenCrate removes the crate from _crates, so the same index then holds the next
 				// crate. The offset only moves past crates outside the current world's range.
@@ -708,11 +706,6 @@ public class GameController : MonoBehaviour
 						oldCats.Add(curCat, 0);
 					}
 					oldCats[curCat]++;
-
-					if (maxLevelOld < curCat)
-					{
-						maxLevelOld = curCat;
-					}
 				}
 
 				// Run passes until nothing merges any more. {2:5} → {2:1,3:2} → {2:1,4:1}, then
@@ -734,7 +727,6 @@ public class GameController : MonoBehaviour
 
 				// Turn the counts into scene changes: spawn the surplus at each level and remove
 				// the shortfall. The live creatures end up matching the merged counts.
-				var maxLevel = 0;
 				foreach (var cat in cats)
 				{
 					if (!oldCats.ContainsKey(cat.Key))
@@ -757,10 +749,6 @@ public class GameController : MonoBehaviour
 						{
 							RemoveCatAtLevel(cat.Key);
 						}
-					}
-					if (maxLevel < cat.Key)
-					{
-						maxLevel = cat.Key;
 					}
 				}
 
@@ -1302,7 +1290,6 @@ public class GameController : MonoBehaviour
 
 	public bool CheckIsLastCatBuyed()
 	{
-		var currentLevel = BaseProfile.instance.MaxLevelCatUpgrade;
 		var catLevel = BaseProfile.instance.catsOpened - 3;
 		return catLevel <= 1 || BaseProfile.instance.GetCatPurchased(catLevel) > 0;
 	}
@@ -1922,7 +1909,7 @@ public class GameController : MonoBehaviour
 			SpawnCat(pos, cat1.CatLevel + 1, false, true);
 
 			var upgradeChance = Random.Range(0, 100);
-			var chance = (float)cat1.CatLevel / (float)CatSprites.Length;
+			var chance = (float)cat1.CatLevel / CatSprites.Length;
 			// The chance of a bonus crystal grows with level. It is round((level / spriteCount +
 			// 1) * 10) percent. Level 12 of 25 gives round(14.8) = 15, so a roll of 0–14 out of
 			// 0–99 wins.
@@ -1998,8 +1985,6 @@ public class GameController : MonoBehaviour
 		if (pauseStatus)
 		{
 			Debug.Log("Setup notifications");
-			var maxOfflineHours = (120 + BaseProfile.instance.upd3lvl * 30) * 60;
-			var timeSpan = new TimeSpan(0, 0, maxOfflineHours);
 
 			LocalNotification.CancelNotification(0);
 			BaseProfile.instance.lastTimestamp = GetCurrentTime();
@@ -2103,10 +2088,10 @@ public class GameController : MonoBehaviour
 		}
 
 		BaseProfile.instance.cps = cpsValue;
-		cps.text = string.Format(Localizator.s("c_s"), FormatPrice((long)cpsValue));
+		cps.text = string.Format(Localizator.s("c_s"), FormatPrice(cpsValue));
 		if (cps.text.Length > 15)
 		{
-			cps.text = FormatPrice((long)cpsValue);
+			cps.text = FormatPrice(cpsValue);
 		}
 
 		for (var i = 0; i < _crates.Count; i++)

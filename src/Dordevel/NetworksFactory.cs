@@ -144,7 +144,7 @@ namespace Dordevel
                     int netInt = 0;
                     // Unparsable entries leave netInt at 0, so text like "2,x" yields
                     // {(AdNetwork)2, (AdNetwork)0} rather than failing.
-                    int.TryParse(queueString[i].ToString().Trim(), out netInt);
+                    int.TryParse(queueString[i].Trim(), out netInt);
                     _interstitialQueue[i] = (AdNetwork)netInt;
                 }
             }
@@ -162,7 +162,7 @@ namespace Dordevel
                 for (int i = 0; i < queueString.Length; i++)
                 {
                     int netInt = 0;
-                    int.TryParse(queueString[i].ToString().Trim(), out netInt);
+                    int.TryParse(queueString[i].Trim(), out netInt);
                     _bannerQueue[i] = (AdNetwork)netInt;
                 }
             }
@@ -178,7 +178,7 @@ namespace Dordevel
                 for (int i = 0; i < queueString.Length; i++)
                 {
                     int netInt = 0;
-                    int.TryParse(queueString[i].ToString().Trim(), out netInt);
+                    int.TryParse(queueString[i].Trim(), out netInt);
                     _rewardedQueue[i] = (AdNetwork)netInt;
                 }
             }
@@ -214,7 +214,7 @@ namespace Dordevel
 
             for (int i = 0; i < _rewardedQueue.Length; i++)
             {
-                var net = null as NetworkSettings;
+                NetworkSettings net;
 
                 // Reuses the entry created by an earlier queue so the network keeps its
                 // interstitial flag; duplicates within this queue just set the flag again.
@@ -233,7 +233,7 @@ namespace Dordevel
 
             for (int i = 0; i < _bannerQueue.Length; i++)
             {
-                var net = null as NetworkSettings;
+                NetworkSettings net;
 
                 if (_settings.ContainsKey(_bannerQueue[i]))
                 {

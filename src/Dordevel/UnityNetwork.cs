@@ -112,9 +112,8 @@ namespace Dordevel
         /// </summary>
         void TryShowUnityAds(string zoneId)
         {
-            var zoneWork = zoneId;
             var opt = new ShowOptions { resultCallback = OnResult };
-            Advertisement.Show(zoneWork, opt);
+            Advertisement.Show(zoneId, opt);
             void OnResult(ShowResult result)
             {
                 // Skipped and Failed results report false, so the game does not grant the reward;
