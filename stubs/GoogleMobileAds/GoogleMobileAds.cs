@@ -23,81 +23,68 @@ namespace GoogleMobileAds.Api
 	{
 	}
 
-	public class InterstitialAd
+	// What the interstitial and the rewarded video share in this stand-in: a load a frame later,
+	// readiness until shown or a scene load, and the close.
+	public abstract class AdMobAd
 	{
 		int loaded = -1;
-		string adUnitId;
 		public event EventHandler<EventArgs> OnAdLoaded, OnAdFailedToLoad, OnAdClosed;
+
+		protected void Load(string adUnitId)
+		{
+			AdSdk.Later(() =>
+			{
+				if (string.IsNullOrEmpty(adUnitId))
+				{
+					OnAdFailedToLoad?.Invoke(this, EventArgs.Empty);
+					return;
+				}
+				loaded = AdSdk.Gen;
+				OnAdLoaded?.Invoke(this, EventArgs.Empty);
+			});
+		}
+
+		public bool IsLoaded() => loaded == AdSdk.Gen;
+
+		protected void Show(string what, Action reward)
+		{
+			if (IsLoaded())
+			{
+				loaded = -1;
+				AdSdk.Show(what, reward, () => OnAdClosed?.Invoke(this, EventArgs.Empty));
+			}
+		}
+	}
+
+	public class InterstitialAd : AdMobAd
+	{
+		string adUnitId;
 
 		public InterstitialAd(string adUnitId)
 		{
 			this.adUnitId = adUnitId;
 		}
 
-		public void LoadAd(AdRequest request)
-		{
-			AdSdk.Later(() =>
-			{
-				if (string.IsNullOrEmpty(adUnitId))
-				{
-					OnAdFailedToLoad?.Invoke(this, EventArgs.Empty);
-					return;
-				}
-				loaded = AdSdk.Gen;
-				OnAdLoaded?.Invoke(this, EventArgs.Empty);
-			});
-		}
+		public void LoadAd(AdRequest request) => Load(adUnitId);
 
-		public bool IsLoaded() => loaded == AdSdk.Gen;
-
-		public void Show()
-		{
-			if (IsLoaded())
-			{
-				loaded = -1;
-				AdSdk.Show("AdMob: interstitial", null, () => OnAdClosed?.Invoke(this, EventArgs.Empty));
-			}
-		}
+		public void Show() => Show("AdMob: interstitial", null);
 
 		public void Destroy()
 		{
 		}
 	}
 
-	public class RewardBasedVideoAd
+	public class RewardBasedVideoAd : AdMobAd
 	{
 		static RewardBasedVideoAd instance;
-		int loaded = -1;
-		public event EventHandler<EventArgs> OnAdLoaded, OnAdFailedToLoad, OnAdClosed;
 		public event EventHandler<Reward> OnAdRewarded;
 
 		public static RewardBasedVideoAd Instance => instance ?? (instance = new RewardBasedVideoAd());
 
 		internal static void Clear() => instance = null;
 
-		public void LoadAd(AdRequest request, string adUnitId)
-		{
-			AdSdk.Later(() =>
-			{
-				if (string.IsNullOrEmpty(adUnitId))
-				{
-					OnAdFailedToLoad?.Invoke(this, EventArgs.Empty);
-					return;
-				}
-				loaded = AdSdk.Gen;
-				OnAdLoaded?.Invoke(this, EventArgs.Empty);
-			});
-		}
+		public void LoadAd(AdRequest request, string adUnitId) => Load(adUnitId);
 
-		public bool IsLoaded() => loaded == AdSdk.Gen;
-
-		public void Show()
-		{
-			if (IsLoaded())
-			{
-				loaded = -1;
-				AdSdk.Show("AdMob: rewarded video", () => OnAdRewarded?.Invoke(this, new Reward()), () => OnAdClosed?.Invoke(this, EventArgs.Empty));
-			}
-		}
+		public void Show() => Show("AdMob: rewarded video", () => OnAdRewarded?.Invoke(this, new Reward()));
 	}
 }
